@@ -1,7 +1,6 @@
 /*
  * The stand-in host's plants and wild spawner, with the members that the mod patches.
  */
-using System;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using Verse;
@@ -12,7 +11,6 @@ public class Plant : ThingWithComps
 {
     public float Growth;
 
-    // Made from a def, with its def's comps.
     public Plant(ThingDef def)
     {
         this.def = def;
@@ -26,7 +24,7 @@ public class Plant : ThingWithComps
         }
     }
 
-    // Not inlined, so that the patches always run.
+    // Not inlined, so the patches run.
     public string LabelMouseover
     {
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,7 +1,6 @@
 /*
  * The stand-in host's engine maths.
  */
-using System;
 
 namespace UnityEngine;
 

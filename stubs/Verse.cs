@@ -1,13 +1,8 @@
 /*
- * A plain stand-in for the host game, not the game itself: only the members that the mod calls,
- * each doing its real work. ModLoader starts a mod folder as the game does.
+ * A plain stand-in for the host game: only the members the mod calls, doing their real work.
  */
 using RimWorld;
-using System;
-using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;
@@ -19,8 +14,7 @@ public static class ModLoader
 {
     public static Dictionary<string, ThingDef> defs = new();
 
-    // Loads the assemblies, applies the patches to the core defs, builds the defs with their
-    // comps and runs the startup constructors.
+    // Starts a mod folder as the game does.
     public static void Load(string modFolder)
     {
         Assembly[] mod = Directory.GetFiles(Path.Combine(modFolder, "Assemblies"), "*.dll").Select(Assembly.LoadFrom).ToArray();
@@ -91,7 +85,6 @@ public struct IntVec3
     }
 }
 
-// A square map; its save holds each plant under its def's name.
 public class Map
 {
     public int size;
@@ -120,7 +113,6 @@ public class Map
 
 public static class Scribe_Values
 {
-    // The element being written, or read when loading.
     public static XElement node;
     public static bool loading;
 
@@ -137,7 +129,7 @@ public static class Rand
 {
     static Random random = new();
 
-    // A 24-bit fraction stays below 1, which a double rounded to float can reach.
+    // Below 1, which a double rounded to float can reach.
     public static float Value => random.Next(1 << 24) / (float)(1 << 24);
     public static bool Chance(float chance) => Value < chance;
 }
@@ -147,15 +139,9 @@ public static class Log
     public static void Message(string text) => Console.WriteLine(text);
 }
 
-public struct CurvePoint
+public struct CurvePoint(float x, float y)
 {
-    public float x, y;
-
-    public CurvePoint(float x, float y)
-    {
-        this.x = x;
-        this.y = y;
-    }
+    public float x = x, y = y;
 }
 
 // Linear between points, clamped at the ends.
