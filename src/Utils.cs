@@ -27,6 +27,7 @@ namespace Silviculture
             new Harmony("Jalvaro.Silviculture").PatchAll();
         }
 
+        [DebugAction("Silviculture", "Run simulation")]
         static void RunSimulation()
         {
             Log.Message($"Running a simulation to see how much wood you might get in comparison to vanilla gameplay...");

@@ -1,5 +1,5 @@
 /*
- * The stand-in host's plants and wild spawner, with the members that the mod patches.
+ * The stand-in host's plants and wild spawner, which the mod patches.
  */
 using System.Runtime.CompilerServices;
 using System.Xml.Linq;

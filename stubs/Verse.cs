@@ -13,11 +13,12 @@ namespace Verse;
 public static class ModLoader
 {
     public static Dictionary<string, ThingDef> defs = new();
+    static Assembly[] mod;
 
     // Starts a mod folder as the game does.
     public static void Load(string modFolder)
     {
-        Assembly[] mod = Directory.GetFiles(Path.Combine(modFolder, "Assemblies"), "*.dll").Select(Assembly.LoadFrom).ToArray();
+        mod = Directory.GetFiles(Path.Combine(modFolder, "Assemblies"), "*.dll").Select(Assembly.LoadFrom).ToArray();
         XDocument doc = XDocument.Load(typeof(ModLoader).Assembly.GetManifestResourceStream("Defs.xml"));
         foreach (string file in Directory.GetFiles(Path.Combine(modFolder, "Patches"), "*.xml"))
             foreach (XElement op in XElement.Load(file).Elements().Where(o => (string)o.Attribute("Class") == "PatchOperationAdd"))
@@ -34,6 +35,15 @@ public static class ModLoader
         foreach (Type type in mod.SelectMany(a => a.GetTypes()).Where(t => t.IsDefined(typeof(StaticConstructorOnStartupAttribute))))
             RuntimeHelpers.RunClassConstructor(type.TypeHandle);
     }
+
+    // Runs a loaded mod's debug action by label, private ones included.
+    public static void RunDebugAction(string label) => mod.SelectMany(a => a.GetTypes()).SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .First(m => m.GetCustomAttribute<DebugActionAttribute>()?.label == label).Invoke(null, null);
+}
+
+public class DebugActionAttribute(string category, string label) : Attribute
+{
+    public string category = category, label = label;
 }
 
 public class StaticConstructorOnStartupAttribute : Attribute { }
@@ -69,7 +79,7 @@ public class ThingWithComps
 
     public T TryGetComp<T>() where T : ThingComp => comps.OfType<T>().FirstOrDefault();
 
-    public string GetInspectString() => string.Join("\n", comps.Select(c => c.CompInspectStringExtra()).Where(s => !string.IsNullOrEmpty(s)));
+    public string GetInspectString() => string.Join("\n", comps.Select(c => c.CompInspectStringExtra()));
 }
 
 public struct IntVec3
@@ -149,7 +159,7 @@ public class SimpleCurve
 {
     List<CurvePoint> points = new();
 
-    public void Add(CurvePoint point) => points = points.Append(point).OrderBy(p => p.x).ToList();
+    public void Add(CurvePoint point) => points.Add(point);
 
     public float Evaluate(float x)
     {

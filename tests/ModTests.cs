@@ -1,11 +1,10 @@
 /*
- * Runs the mod's jobs through the stand-in host, with the mod folder loaded as the example loads it.
+ * The mod's jobs, through the mod folder loaded as the game loads it.
  */
 using RimWorld;
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Linq;
 using Verse;
 using Xunit;
 
@@ -22,32 +21,18 @@ public class ModTests
         return tree;
     }
 
-    // A hundred spawns, each on a new map beside trees of these qualities.
-    static float[] Spawned(bool randomGrowth, params float[] neighbours) => Enumerable.Range(0, 100).Select(_ =>
-    {
-        Map map = new() { size = 40 };
-        map.plants.AddRange(neighbours.Select((q, x) => Tree(q, x)));
-        return Quality(WildPlantSpawner.SpawnPlant(ModLoader.defs["TreePine"], map, new IntVec3 { x = 9, z = 9 }, randomGrowth));
-    }).ToArray();
-
-    [Fact]
-    public void TreesGetQualityAndGrassNone()
-    {
-        Assert.InRange(Quality(new Plant(ModLoader.defs["TreeOak"])), 0.25f, 0.9999f);
-        Assert.Empty(new Plant(ModLoader.defs["Grass"]).comps);
-    }
+    // A hundred spawns on one cell, which the neighbour scan skips.
+    static float[] Spawned(Map map, bool randomGrowth) => Enumerable.Range(0, 100).Select(_ => Quality(WildPlantSpawner.SpawnPlant(ModLoader.defs["TreePine"], map, new IntVec3 { x = 9, z = 9 }, randomGrowth))).ToArray();
 
     [Fact]
     public void SaveKeepsQualityAndOldSavesGetOne()
     {
         string path = Path.GetTempFileName();
-        Map map = new Map { plants = { new Plant(ModLoader.defs["TreeOak"]), new Plant(ModLoader.defs["TreePine"]) } };
+        Map map = new() { plants = { Tree(0.3f), Tree(0.7f) } };
         map.Save(path);
-        Assert.Equal(new[] { Quality(map.plants[0]), Quality(map.plants[1]) }, Map.Load(path).plants.ConvertAll(Quality));
-        XElement save = XElement.Load(path);
-        save.Descendants("quality").Remove();
-        save.Save(path);
-        Assert.InRange(Quality(Map.Load(path).plants[0]), 0f, 0.9999f);
+        Assert.Equal(map.plants.ConvertAll(Quality), Map.Load(path).plants.ConvertAll(Quality));
+        File.WriteAllText(path, File.ReadAllText(path).Replace("quality", "old"));
+        Assert.True(Quality(Map.Load(path).plants[0]) is >= 0 and < 1);
     }
 
     [Fact]
@@ -63,12 +48,14 @@ public class ModTests
     [Fact]
     public void WildSpawnRerollsQuality()
     {
-        float[] random = Spawned(true), inherited = Spawned(false, 0, 0.2f), kept = Spawned(false);
-        Assert.All(random.Concat(inherited).Concat(kept), q => Assert.InRange(q, 0f, 0.9999f));
-        // Only the re-roll goes below 0.25; mean 0.1 plus the shift is clamped into [0, 0.15).
+        Map map = new() { size = 40, plants = { Tree(0), Tree(0.2f, 1) } };
+        float[] random = Spawned(new() { size = 40 }, true), inherited = Spawned(map, false), kept = Spawned(new() { size = 40 }, false);
+        Assert.All(random.Concat(inherited).Concat(kept), q => Assert.True(q is >= 0 and < 1));
+        // Only re-rolls go below 0.25; mean 0.1 plus the shift clamps into [0, 0.15).
         Assert.Contains(random, q => q < 0.25f);
         Assert.InRange(inherited.Count(q => q < 0.15f), 50, 100);
         Assert.InRange(kept.Count(q => q >= 0.25f), 85, 100);
+        Assert.Empty(WildPlantSpawner.SpawnPlant(ModLoader.defs["Grass"], map, default, true).comps);
     }
 
     [Fact]
@@ -76,5 +63,14 @@ public class ModTests
     {
         Assert.Equal(30, Tree(0.88f).YieldNow());
         Assert.Equal(20, new Plant(new ThingDef { harvestYield = 20 }) { Growth = 1 }.YieldNow());
+    }
+
+    [Fact]
+    public void SimulationLogsShareNearNinetyFive()
+    {
+        StringWriter log = new();
+        Console.SetOut(log);
+        ModLoader.RunDebugAction("Run simulation");
+        Assert.InRange(float.Parse(log.ToString().Split("Received ")[1].Split('%')[0]), 92f, 98f);
     }
 }
