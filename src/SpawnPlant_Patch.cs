@@ -23,17 +23,17 @@ namespace Silviculture
                     comp.quality = Rand.Value;
                 else
                 {
-                    float compRandomQuality;
+                    float newQuality;
                     // 80% of spawns inherit from neighbours, and 20% take a uniform value in [0,
                     // 1).
                     if (Rand.Chance(.8f))
-                        compRandomQuality = GetTreeQuality(__result);
+                        newQuality = GetTreeQuality(__result);
                     else
-                        compRandomQuality = Rand.Value;
+                        newQuality = Rand.Value;
                     // A negative result is GetTreeQuality's no-neighbour signal, and the quality
                     // set by PostPostMake is then kept.
-                    if (compRandomQuality >= 0)
-                        comp.quality = compRandomQuality;
+                    if (newQuality >= 0)
+                        comp.quality = newQuality;
                 }
             }
         }
@@ -43,8 +43,8 @@ namespace Silviculture
             Map map = tree.Map;
             if (map == null)
                 return -1;
-            int num = 0;
-            float q = 0;
+            int count = 0;
+            float sum = 0;
             // The scan covers cells within radius 30 but skips the centre cell, and each plant
             // with the comp adds to the average.
             foreach (IntVec3 cell in GenRadial.RadialCellsAround(tree.Position, INSPECTION_RADIUS, false))
@@ -57,14 +57,14 @@ namespace Silviculture
                 CompTreeQuality comp = plant.TryGetComp<CompTreeQuality>();
                 if (comp == null)
                     continue;
-                num++;
-                q += comp.quality;
+                count++;
+                sum += comp.quality;
             }
-            if (num == 0)
+            if (count == 0)
                 return -1;
             // The shift lies in [-0.25, 0.05), so a mean of 0.6 lands in [0.35, 0.65) before
             // clamping to [0, 1].
-            return UnityEngine.Mathf.Clamp01((q / num) + (Rand.Value * 0.3f - 0.25f));
+            return UnityEngine.Mathf.Clamp01((sum / count) + (Rand.Value * 0.3f - 0.25f));
         }
     }
 }
