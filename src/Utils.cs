@@ -30,15 +30,14 @@ namespace Silviculture
         [DebugAction("Silviculture", "Run simulation")]
         static void RunSimulation()
         {
-            Log.Message($"Running a simulation to see how much wood you might get in comparison to vanilla gameplay...");
+            Log.Message("Running a simulation to see how much wood you might get in comparison to vanilla gameplay...");
             float woodCounter = 0;
             for (int i = 0; i < 100000; i++)
             {
                 float quality = Rand.Value;
                 // Each trial draws a uniform quality and rounds the curve multiplier times a
                 // 20-wood base, as YieldNow rounds.
-                int yield = (int)System.Math.Round(treeYield.Evaluate(quality) * 20);
-                woodCounter += yield;
+                woodCounter += (int)System.Math.Round(treeYield.Evaluate(quality) * 20);
             }
             Log.Message($"Received {woodCounter * 100 / (100000 * 20)}% of the amount of vanilla wood.");
         }
